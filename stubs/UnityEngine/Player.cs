@@ -105,7 +105,9 @@ namespace UnityEngine
                     Collider2D a = colliders[i], b = colliders[j];
                     Vector3 gap = a.transform.position - b.transform.position;
                     gap.z = 0;
-                    if (gap.magnitude >= a.radius + b.radius || !now.Add((a, b)) || touching.Contains((a, b))) continue;
+                    if (gap.magnitude >= a.radius + b.radius) continue;
+                    now.Add((a, b));
+                    if (touching.Contains((a, b))) continue;
                     if (a.isTrigger || b.isTrigger)
                     {
                         Tell(a, "OnTriggerEnter2D", b);
