@@ -63,7 +63,7 @@ public class CurlingStone : MonoBehaviour
 
         if (currentSpeed == 0f)
         {
-            if (Mathf.Abs(dirX) < hitDistance && distY < hitDistance)
+            if (!gameEnded && Mathf.Abs(dirX) < hitDistance && distY < hitDistance)
             {
                 currentSpeed = pushSpeed;
                 hasStarted = true;

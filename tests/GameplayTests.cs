@@ -43,7 +43,7 @@ public class GameplayTests : Playing
         Play("frames 600");
         float stop = X("Stone");
         Assert.InRange(stop, 16.6f, 16.9f);
-        Play("frames 60");
+        Play("frames 60", "mouse 420 540", "frames 60");
         Assert.Equal(stop, X("Stone"));
     }
 
