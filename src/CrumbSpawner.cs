@@ -50,7 +50,7 @@ public class CrumbSpawner : MonoBehaviour
         Vector3 spawnPos = new Vector3(stone.transform.position.x + spawnDistanceAhead, randomY, 0f);
 
         // Vygenerujeme kopii prefabu do scény
-        GameObject newCrumb = Instantiate(crumbPrefab, spawnPos, Quaternion.identity);
+        Instantiate(crumbPrefab, spawnPos, Quaternion.identity);
         // spawnedCount is raised after this call, hence the −1. With maxCrumbs 5 the first spawn
         // logs 4.
         Debug.Log("Objevil se nový drobek! Zbývá: " + (maxCrumbs - spawnedCount - 1));
